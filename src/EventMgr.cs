@@ -57,7 +57,7 @@ public class EventMgr
 
     }
 
-    public void DisEvent(EventName eventName, object param)
+    public void DisEvent(EventName eventName, object param = null)
     {
         if (m_DicEvent.ContainsKey(eventName))
         {

@@ -1,0 +1,10 @@
+/// <summary>
+/// States of a dog.
+/// </summary>
+public enum DogState
+{
+    None = 0,
+    Idle,
+    Move,
+    CatchRabbit,
+}

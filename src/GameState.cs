@@ -1,0 +1,12 @@
+/// <summary>
+/// States of a level run.
+/// </summary>
+public enum GameState
+{
+    Begin = 0,
+    Ready,
+    Gaming,
+    Pause,
+    Relife,
+    Result,
+}
