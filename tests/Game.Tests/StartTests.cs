@@ -18,7 +18,10 @@ namespace Game.Tests
             Assert.Contains("btn_Setting", output);
             Assert.DoesNotContain("Error:", output);
 
+            System.IO.File.WriteAllText(System.IO.Path.Combine(player.DataPath, "PlayerPrefs.json"),
+                player.Prefs.Replace("\"floats\": {}", "\"floats\": { \"Coin\": 37 }"));
             string again = player.Run("show", "quit");
+            Assert.Contains("lbl_Coin \"37\"", again);
             Assert.Contains("btn_Start [home_btn_start] (button)", again);
             Assert.DoesNotContain("Error:", again);
         }
