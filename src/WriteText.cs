@@ -443,13 +443,14 @@ public class WriteText : MonoBehaviour
 
     /// <summary>
     /// Same write as the single-argument overload, but to any path. An existing file is
-    /// overwritten.
+    /// overwritten; a missing folder is created.
     /// </summary>
     public void WriteIntoTxt(string message, string path)
     {
 
         //文件名称
         FileInfo t = new FileInfo(path);
+        t.Directory.Create();
         if (!t.Exists)
         {
             writer = t.CreateText();
