@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("EngineLoop")]
     public class MenuTests
     {
         [Fact]
@@ -137,6 +138,7 @@ namespace Game.Tests
             StringWriter output = new StringWriter();
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(dataPath, "Assets"));
+            UnityEngine.EngineLoop.Reset();
             try
             {
                 Console.SetIn(new ScriptReader(script, output));
