@@ -173,6 +173,8 @@ public static class Program
         string line = new string(' ', depth * 2) + t.name;
         Text text = t.GetComponent<Text>();
         if (text != null && text.enabled) line += $" \"{text.text}\"";
+        TMPro.TextMeshPro tmp = t.GetComponent<TMPro.TextMeshPro>();
+        if (tmp != null && tmp.enabled) line += $" \"{tmp.text}\"";
         Image image = t.GetComponent<Image>();
         if (image != null && image.enabled && image.sprite != null) line += $" [{image.sprite.name}]";
         Button button = t.GetComponent<Button>();
