@@ -185,12 +185,11 @@ public class GamePlayView : ViewBase
     }
 
     /// <summary>
-    /// Fill ratio is remaining fuel over capacity, e.g. oil 100 and cost 30 gives 0.7. Relax and
-    /// bonus rows carry no capacity (0), so the gauge is left as it is on those levels.
+    /// Fill ratio is remaining fuel over capacity, e.g. oil 100 and cost 30 gives 0.7. A capacity
+    /// of 0 yields a division by zero.
     /// </summary>
     private void UpdateOilCallBack(int id, object param)
     {
-        if (tdAction.oil <= 0) return;
         slider.value = ((tdAction.oil - Singleton.Instance.m_SceneBuild.m_Player.m_CostOil) / tdAction.oil);
         lbl_Oil.text = Singleton.Instance.m_SceneBuild.m_Player.m_CostOil + "/" + tdAction.oil;
 

@@ -143,13 +143,14 @@ public class TableMgr
         for (int i = 0; i < m_Relax.sheets[0].list.Count; i++)
         {
             // Relax rows are copied into Td_Action.Param so GetAction can return them. Only
-            // ActionLevel, Id, rotate and difficulty carry over; oil, GressCount and Oil stay 0.
+            // ActionLevel, Id, rotate, oil and difficulty carry over; GressCount and Oil stay 0.
             var v = m_Relax.sheets[0].list[i];
             var temp = new Td_Action.Param
             {
                 ActionLevel = v.ActionLevel,
                 Id = v.Id,
                 rotate = v.rotate,
+                oil = v.oil,
                 difficulty = v.difficulty,
             };
             // Every row is listed, including those whose level the dictionary skips as a
@@ -172,6 +173,7 @@ public class TableMgr
                 ActionLevel = v.ActionLevel + 2000,
                 Id = v.Id,
                 rotate = v.rotate,
+                oil = v.oil,
                 difficulty = v.difficulty,
             };
             m_ListBonusAction.Add(temp);
