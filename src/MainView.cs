@@ -157,7 +157,8 @@ public class MainView : ViewBase
 
     private void InitRewardBox()
     {
-
+        // Invoked, not called: MainUI finds its children in Start, which runs before the invoke.
+        m_MainUI.Invoke("GetBoxTime", 0f);
     }
 
     private void OnClickGetReward()
