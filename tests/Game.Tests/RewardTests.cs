@@ -23,8 +23,10 @@ namespace Game.Tests
             Assert.Contains("Text_time \"00:00:30\"", first);
             Assert.Contains("\"GetBoxTimes\": 1", player.Prefs);
 
-            WritePrefs(player, "\"BuildTypeHouse\": 1, \"GetBoxTimes\": 1", "", BoxTime(10));
-            Assert.Matches("Text_time \"00:00:(1[0-9]|20)\"", player.Run("frames 3", "show Right", "quit"));
+            WritePrefs(player, "\"BuildTypeHouse\": 1, \"GetBoxTimes\": 1", "", BoxTime(20));
+            string resumed = player.Run("frames 3", "show Right", "wait 12", "show Right", "quit");
+            Assert.Matches("Text_time \"00:00:(0[1-9]|10)\"", resumed);
+            Assert.Contains("Image_get [home_img_box] (button)\n  Text_time \"FREE\"", resumed);
 
             // The fifth box, long ready: it pays House's CoinAdd 1 twice (close and one more ad), then wraps to the first.
             WritePrefs(player, "\"BuildTypeHouse\": 1, \"GetBoxTimes\": 5", "\"Coin\": 5", BoxTime(700));
@@ -38,7 +40,6 @@ namespace Game.Tests
             Assert.Contains("\"GetBoxTimes\": 1", player.Prefs);
             Assert.DoesNotContain("Error:", output);
         }
-    
 
         [Fact]
         public void FromLevelTwentyTheLetterPaysOnClaimThenWaitsFiveLevelsAndNoThanksAlsoWaitsFive()
