@@ -22,6 +22,7 @@ public class DogControl : MonoBehaviour
                 var dog = BuildDogItem();
                 dog.Init();
             }
+            InitGuide();
         }
     }
 
@@ -30,6 +31,7 @@ public class DogControl : MonoBehaviour
     {
         var dog = BuildDogItem();
         dog.Init();
+        InitGuide();
     }
 
     int NoneWeight

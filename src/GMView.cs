@@ -56,6 +56,8 @@ public class GMView : ViewBase
         btn_Next.onClick.AddListener(OnClickNext);
         toggleDog = Gutil.FindChirdInParent("toggleDog", m_GMUI.transform).GetComponent<Toggle>();
         toggleRabbit = Gutil.FindChirdInParent("toggleRabbit", m_GMUI.transform).GetComponent<Toggle>();
+        toggleDog.onValueChanged.AddListener(isOn => { if (isOn) Singleton.Instance.m_SceneBuild.m_DogControl.InitGM(); });
+        toggleRabbit.onValueChanged.AddListener(isOn => { if (isOn) Singleton.Instance.m_SceneBuild.m_RabbitControl.InitGM(); });
 
         lbl_ActionLevel = Gutil.FindChirdInParent("lbl_ActionLevel", m_GMUI.transform).GetComponent<Text>();
         lbl_ActionLevel.text = Singleton.Instance.m_GameDataMgr.m_CurActionLevel.ToString();

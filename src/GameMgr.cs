@@ -208,6 +208,8 @@ public class GameMgr : MonoBehaviour
             case GameState.Gaming:
                 Singleton.Instance.m_SceneBuild.m_Player.OnUpdate();
                 m_BuildMgr.OnUpdate();
+                Singleton.Instance.m_SceneBuild.m_RabbitControl.onUpdate();
+                Singleton.Instance.m_SceneBuild.m_DogControl.onUpdate();
                 break;
 
             case GameState.Relife:

@@ -137,6 +137,11 @@ public class SceneBuild : MonoBehaviour
         m_GroundRoot = new GameObject("GroundRoot");
         m_GroundRoot.transform.parent = m_ActionMgr.transform;
 
+        m_RabbitControl = new GameObject("RabbitControl").AddComponent<RabbitControl>();
+        m_RabbitControl.transform.parent = m_ActionMgr.transform;
+        m_DogControl = new GameObject("DogControl").AddComponent<DogControl>();
+        m_DogControl.transform.parent = m_ActionMgr.transform;
+
         CoinAdd coinAdd = BuildCoinAdd();
         RemoveCoin(coinAdd);
 
@@ -163,7 +168,7 @@ public class SceneBuild : MonoBehaviour
 
     /// <summary>
     /// Reset runs first so the old map's objects go back to their pools and listAction is emptied
-    /// before the new map text is appended. Only this path fills m_Map through InitMap.
+    /// before the new map text is appended.
     /// </summary>
     public void ChangeCrops(CropsType cropsType)
     {
@@ -210,6 +215,7 @@ public class SceneBuild : MonoBehaviour
         m_TdAction = TableMgr.Instance.GetAction(Singleton.Instance.m_GameDataMgr.m_ActionLevel);
         m_ActionAsset = Resources.Load("ActionAsset/" + m_TdAction.Id) as TextAsset;
         InitAction(m_ActionAsset);
+        InitMap();
         BuildAction();
         // The "full" object is shown only for maps of 16 rows or fewer, counted after mirroring
         // and rotation.
@@ -493,6 +499,8 @@ public class SceneBuild : MonoBehaviour
             m_Player.totalSpeed = 5;
         else
         m_Player.totalSpeed = 3;
+        InitRabbit();
+        InitDog();
     }
 
     //保持相同的障碍物位置
@@ -1177,6 +1185,8 @@ public class SceneBuild : MonoBehaviour
         curGressCount = 0;
         listAction.Clear();
         m_Player.Reset();
+        m_RabbitControl.Reset();
+        m_DogControl.Reset();
     }
 
     //复活
@@ -1203,6 +1213,12 @@ public class SceneBuild : MonoBehaviour
         }
 
         List<Vector2Xy> resultList = new List<Vector2Xy>();
+        Astar astar = GetComponent<Astar>();
+        if (astar == null) astar = gameObject.AddComponent<Astar>();
+        foreach (Vector3 point in astar.StartMake(m_Map, beginPos, end))
+        {
+            resultList.Add(new Vector2Xy(Mathf.RoundToInt(point.x), Mathf.RoundToInt(point.z)));
+        }
         return resultList;
     }
 
