@@ -54,12 +54,13 @@ namespace Game.Tests
         {
             using Player player = new Player();
             string output = player.Run("click btn_Setting", "frames 15", "click btn_Language", "show LanguageUI",
-                "toggle toggle_XB on", "show LanguageUI", "click btn_Ok", "show", "quit");
+                "toggle toggle_Cn on", "show LanguageUI", "click btn_Ok", "show", "quit");
             Assert.Contains("toggle_En (on)", output);
             Assert.Contains("lbl_Title \"Language\"", output);
-            Assert.Contains("lbl_Title \"Idioma\"", output);
-            Assert.Contains("lbl_Ok \"Aceptar\"", output);
-            Assert.Contains("\"language\": 8", player.Prefs);
+            Assert.Contains("toggle_En (off)", output);
+            Assert.Contains("lbl_Title \"语言\"", output);
+            Assert.Contains("lbl_Ok \"确定\"", output);
+            Assert.Contains("\"language\": 2", player.Prefs);
             string menu = output.Substring(output.LastIndexOf("Canvas", StringComparison.Ordinal));
             Assert.Contains("btn_Start", menu);
             Assert.DoesNotContain("LanguageUI", menu);

@@ -126,6 +126,8 @@ namespace UnityEngine
     internal static class PrefabLoader
     {
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+        /// <summary>Component references of the prefab being built, set once its hierarchy stands.</summary>
+        static readonly List<Action<Transform>> s_References = new List<Action<Transform>>();
 
         internal static GameObject LoadAsset(string file, string name)
         {
@@ -136,7 +138,9 @@ namespace UnityEngine
         /// <summary>Builds the hierarchy inactive, sets each component's listed members, then wakes it.</summary>
         internal static GameObject Build(PrefabNode prefab, Transform parent)
         {
+            s_References.Clear();
             GameObject go = BuildNode(prefab.m_Json, prefab.m_Name, parent);
+            foreach (Action<Transform> reference in s_References.ToArray()) reference(go.transform);
             bool active = !prefab.m_Json.TryGetProperty("active", out JsonElement a) || a.GetBoolean();
             go.m_ActiveSelf = false;
             go.SetActive(active);
@@ -199,7 +203,14 @@ namespace UnityEngine
                     f = t.GetField(prop.Name, flags | BindingFlags.DeclaredOnly);
                     pi = f == null ? t.GetProperty(prop.Name, flags | BindingFlags.DeclaredOnly) : null;
                 }
-                if (f != null) f.SetValue(comp, Convert(prop.Value, f.FieldType));
+                Type memberType = f?.FieldType ?? pi?.PropertyType;
+                if (memberType != null && typeof(Component).IsAssignableFrom(memberType))
+                {
+                    // A component of the object at this path from the prefab's root.
+                    string path = prop.Value.GetString();
+                    s_References.Add(root => { Component target = root.Find(path)?.GetComponent(memberType); if (f != null) f.SetValue(comp, target); else pi.SetValue(comp, target); });
+                }
+                else if (f != null) f.SetValue(comp, Convert(prop.Value, f.FieldType));
                 else if (pi != null && pi.CanWrite) pi.SetValue(comp, Convert(prop.Value, pi.PropertyType));
                 else throw new InvalidOperationException($"Prefab member {comp.GetType().Name}.{prop.Name} not found");
             }

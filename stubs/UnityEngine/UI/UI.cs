@@ -54,6 +54,8 @@ namespace UnityEngine.UI
 
         bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
+        /// <summary>Set in a prefab: turning this toggle on turns the others of the group off.</summary>
+        public ToggleGroup group;
 
         /// <summary>A change fires onValueChanged with the new state.</summary>
         public bool isOn
@@ -64,8 +66,21 @@ namespace UnityEngine.UI
                 if (m_IsOn == value)
                     return;
                 m_IsOn = value;
+                if (m_IsOn && group != null)
+                    group.NotifyToggleOn(this);
                 onValueChanged.Invoke(m_IsOn);
             }
+        }
+    }
+
+    /// <summary>Keeps at most one of its toggles on (the prefabs' language picker).</summary>
+    public class ToggleGroup : UIBehaviour
+    {
+        internal void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle other in GetComponentsInChildren<Toggle>(true))
+                if (other != toggle && other.group == this)
+                    other.isOn = false;
         }
     }
 
