@@ -10,12 +10,6 @@ namespace Game.Tests
         /// <summary>Every farm guide step already seen, so none stops the mower or covers the farm.</summary>
         const string AllGuidesSeen = "\"BuildGuide1\":1,\"BuildGuide2\":1,\"BuildGuide3\":1,\"BuildGuide4\":1,\"BuildGuide5\":1,\"BuildGuide6\":1,\"BuildGuide7\":1,\"BuildGuide8\":1,\"BuildGuide9\":1";
 
-        static void Save(Player p, string ints, float coin, string strings = "")
-        {
-            File.WriteAllText(Path.Combine(p.DataPath, "PlayerPrefs.json"),
-                "{\"ints\":{" + ints + "},\"floats\":{\"Coin\":" + coin + "},\"strings\":{" + strings + "}}");
-        }
-
         /// <summary>What each `show name` printed, in order: its lines, or "none" when name was not there.</summary>
         static List<string> Shows(string output, string name)
         {
@@ -33,7 +27,7 @@ namespace Game.Tests
         public void ChangeViewMovesTheCameraOutToTheFarmStopsTheMowerAndComesBack()
         {
             using Player p = new Player();
-            Save(p, AllGuidesSeen, 0);
+            p.Save(AllGuidesSeen, "\"Coin\":0");
             string output = p.Run("click btn_Start", "wait 2", "show Main Camera",
                 "click btn_ChangeView", "wait 2", "show Main Camera", "show btn_ChangeView", "swipe right", "wait 2", "show Player",
                 "click btn_ChangeView", "wait 2", "show Main Camera", "show btn_ChangeView", "swipe right", "wait 2", "show Player", "quit");
@@ -53,7 +47,7 @@ namespace Game.Tests
         public void TappingABuildingOpensItsUpgradeWhichPaysRaisesTheLevelAndTheCoinsPerCropOnlyWhenAffordable()
         {
             using Player p = new Player();
-            Save(p, AllGuidesSeen, 25);
+            p.Save(AllGuidesSeen, "\"Coin\":25");
             string output = p.Run("click btn_Start", "frames 3", "click btn_ChangeView", "wait 1",
                 "tap Pos_House", "show UpgradeUI", "click btn_upgrade", "show UpgradeUI", "wait 1.5", "click btn_close", "show Pos_House",
                 "tap Pos_Windmill", "show btn_upgrade", "click btn_upgrade", "click btn_close",
@@ -79,7 +73,7 @@ namespace Game.Tests
         public void ABigMapMovesTheBuildingsClearOfThePlotAndTheirCollidersWithThem()
         {
             using Player p = new Player();
-            Save(p, AllGuidesSeen + ",\"ActionLevel\":15,\"CurActionLevel\":15", 0);
+            p.Save(AllGuidesSeen + ",\"ActionLevel\":15,\"CurActionLevel\":15", "\"Coin\":0");
             string output = p.Run("click btn_Start", "frames 3", "show Pos_House", "show Pos_Shed", "show Pos_Pets", "show Pos_Chicken",
                 "click btn_ChangeView", "wait 1", "tap Pos_Chicken", "show Image_build", "quit");
             // L15 is 11 wide and 27 tall: past 8 and 13 the sides move out 1.5 and the ends 7.
@@ -95,7 +89,7 @@ namespace Game.Tests
         {
             using Player p = new Player();
             long begin = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 120;
-            Save(p, AllGuidesSeen + ",\"BuildTypeChicken\":1,\"BuildTypePets\":1", 0, "\"BuildBeginTimeChicken\":\"" + begin + "\"");
+            p.Save(AllGuidesSeen + ",\"BuildTypeChicken\":1,\"BuildTypePets\":1", "", "\"BuildBeginTimeChicken\":\"" + begin + "\"");
             string output = p.Run("click btn_Start", "frames 3", "show btn_ChangeView", "click btn_ChangeView", "wait 1", "show LowLayer",
                 "tap Pos_Chicken", "wait 6", "show LowLayer", "show Glass", "click btn_ChangeView", "show btn_ChangeView", "quit");
             List<string> hud = Shows(output, "btn_ChangeView [icon_farm] (button)");
@@ -113,7 +107,7 @@ namespace Game.Tests
         public void AFieldOpensAtItsLevelAndTheWatchedPlantAdRaisesIt()
         {
             using Player p = new Player();
-            Save(p, AllGuidesSeen + ",\"ActionLevel\":2,\"CurActionLevel\":2", 0);
+            p.Save(AllGuidesSeen + ",\"ActionLevel\":2,\"CurActionLevel\":2", "\"Coin\":0");
             string output = p.Run("click btn_Start", "frames 3", "click btn_ChangeView", "wait 1", "show Pos_Fields01", "show Pos_Fields02",
                 "tap Pos_Fields02", "show PlantPumakinUI", "click btn_CloseNow",
                 "tap Pos_Fields01", "show PlantPumakinUI", "click btn_WatchVideo", "frames 5", "show Pos_Fields01", "quit");
@@ -130,7 +124,7 @@ namespace Game.Tests
         public void AnAffordableBuildingShowsItsNoticeOnTheFarmAndTheHudShowsTheUpgradeHint()
         {
             using Player p = new Player();
-            Save(p, AllGuidesSeen, 20);
+            p.Save(AllGuidesSeen, "\"Coin\":20");
             string output = p.Run("click btn_Start", "frames 3", "show btn_ChangeView", "show Pos_Car",
                 "click btn_ChangeView", "wait 1", "show Pos_Car", "show Pos_Pets", "quit");
             Assert.Contains("Image_BuildUp [icon_build_up]", output);

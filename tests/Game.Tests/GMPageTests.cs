@@ -7,7 +7,7 @@ namespace Game.Tests
     public class GMPageTests
     {
         /// <summary>Clears level 1 (L01) so the lottery screen with the hidden GM code shows.</summary>
-        static readonly string[] ClearL01 = { "click btn_Start", "frames 3", "swipe right", "wait 2", "swipe up", "wait 2", "swipe left", "wait 2", "swipe up", "wait 2", "swipe right", "wait 2" };
+        static readonly string[] ClearL01 = new[] { "click btn_Start", "frames 3" }.Concat(Player.ClearL01).ToArray();
 
         static readonly string[] Code = { "click btn_Left", "click btn_Left", "click btn_Left", "click btn_Right", "click btn_Right", "click btn_Right",
             "click btn_Left", "click btn_Left", "click btn_Left", "click btn_Right", "click btn_Right", "click btn_Right" };
@@ -16,7 +16,7 @@ namespace Game.Tests
         static Player NewPlayer()
         {
             Player p = new Player();
-            File.WriteAllText(Path.Combine(p.DataPath, "PlayerPrefs.json"), "{\"ints\":{\"BuildGuide1\":1,\"BuildGuide6\":1},\"floats\":{},\"strings\":{}}");
+            p.Save("\"BuildGuide1\":1,\"BuildGuide6\":1");
             return p;
         }
 

@@ -5,14 +5,8 @@ namespace Game.Tests
 {
     public class PlayLevelTests
     {
-        /// <summary>The swipes that clear level 1's map (L01), each followed by a wait for the mower to stop.</summary>
-        static readonly string[] ClearL01 = { "swipe right", "wait 2", "swipe up", "wait 2", "swipe left", "wait 2", "swipe up", "wait 2", "swipe right", "wait 2" };
-
         /// <summary>A save that has seen the farm guide (coins 10 would otherwise stop the mower for it) plus the given ints.</summary>
-        static void Save(Player p, string ints)
-        {
-            File.WriteAllText(Path.Combine(p.DataPath, "PlayerPrefs.json"), "{\"ints\":{\"BuildGuide6\":1" + ints + "},\"floats\":{},\"strings\":{}}");
-        }
+        static void Save(Player p, string ints) => p.Save("\"BuildGuide6\":1" + ints);
 
         static string[] Cmds(string[] before, string[] middle, params string[] after)
         {
@@ -49,7 +43,7 @@ namespace Game.Tests
         {
             using Player p = new Player();
             Save(p, ",\"BuildGuide1\":1");
-            string output = p.Run(Cmds(new[] { "click btn_Start", "frames 3" }, ClearL01,
+            string output = p.Run(Cmds(new[] { "click btn_Start", "frames 3" }, Player.ClearL01,
                 "show LotteryResultUI", "click btn_Spin", "wait 12", "show Grid", "show LotteryResultUI", "click btn_TapToContinue", "frames 3", "show", "quit"));
             Assert.DoesNotContain("Error", output);
             Assert.Contains("Text_earnNum \"16\"", output);
@@ -71,7 +65,7 @@ namespace Game.Tests
         {
             using Player p = new Player();
             Save(p, ",\"BuildGuide1\":1,\"CurActionLevel\":5,\"ActionLevel\":1");
-            string output = p.Run(Cmds(new[] { "click btn_Start", "frames 3" }, ClearL01,
+            string output = p.Run(Cmds(new[] { "click btn_Start", "frames 3" }, Player.ClearL01,
                 "wait 4", "click btn_TapToContinue", "frames 3", "show RewardLevelUI", "click btn_watchVideo", "wait 3", "swipe up", "wait 2", "show GamePlayUI", "quit"));
             Assert.DoesNotContain("Error", output);
             Assert.Contains("btn_watchVideo [btn_bg_yellow] (button)", output);

@@ -36,6 +36,13 @@ namespace Game.Tests
             return stdout.Result + stderr.Result;
         }
 
+        /// <summary>The swipes that clear level 1's map (L01), each followed by a wait for the mower to stop.</summary>
+        public static readonly string[] ClearL01 = { "swipe right", "wait 2", "swipe up", "wait 2", "swipe left", "wait 2", "swipe up", "wait 2", "swipe right", "wait 2" };
+
+        /// <summary>Writes a save for the next run: JSON members of its ints, floats and strings.</summary>
+        public void Save(string ints, string floats = "", string strings = "") =>
+            File.WriteAllText(Path.Combine(DataPath, "PlayerPrefs.json"), "{\"ints\": {" + ints + "}, \"floats\": {" + floats + "}, \"strings\": {" + strings + "}}");
+
         /// <summary>The saved PlayerPrefs file's text.</summary>
         public string Prefs => File.ReadAllText(Path.Combine(DataPath, "PlayerPrefs.json"));
 

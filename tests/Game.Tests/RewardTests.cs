@@ -7,29 +7,25 @@ namespace Game.Tests
 {
     public class RewardTests
     {
-        static void WritePrefs(Player player, string ints, string floats, string strings) =>
-            File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.json"),
-                "{\"ints\": {\"IsGdpr\": 1, " + ints + "}, \"floats\": {" + floats + "}, \"strings\": {" + strings + "}}");
-
         static string BoxTime(int secondsAgo) => "\"OffLineBoxDateTime\": \"" + DateTime.Now.AddSeconds(-secondsAgo) + "\"";
 
         [Fact]
         public void TheMainMenuBoxCountsDownResumesAfterARestartAndPaysTheBuildingsCoinAdd()
         {
             using Player player = new Player();
-            WritePrefs(player, "\"BuildTypeHouse\": 1", "", "");
+            player.Save("\"IsGdpr\": 1, \"BuildTypeHouse\": 1", "", "");
             string first = player.Run("frames 3", "show Right", "quit");
             Assert.Contains("Image_get [home_img_box] (button, off)", first);
             Assert.Contains("Text_time \"00:00:30\"", first);
             Assert.Contains("\"GetBoxTimes\": 1", player.Prefs);
 
-            WritePrefs(player, "\"BuildTypeHouse\": 1, \"GetBoxTimes\": 1", "", BoxTime(20));
+            player.Save("\"IsGdpr\": 1, \"BuildTypeHouse\": 1, \"GetBoxTimes\": 1", "", BoxTime(20));
             string resumed = player.Run("frames 3", "show Right", "wait 12", "show Right", "quit");
             Assert.Matches("Text_time \"00:00:(0[1-9]|10)\"", resumed);
             Assert.Contains("Image_get [home_img_box] (button)\n  Text_time \"FREE\"", resumed);
 
             // The fifth box, long ready: it pays House's CoinAdd 1 twice (close and one more ad), then wraps to the first.
-            WritePrefs(player, "\"BuildTypeHouse\": 1, \"GetBoxTimes\": 5", "\"Coin\": 5", BoxTime(700));
+            player.Save("\"IsGdpr\": 1, \"BuildTypeHouse\": 1, \"GetBoxTimes\": 5", "\"Coin\": 5", BoxTime(700));
             string output = player.Run("frames 3", "show Right", "click Image_get", "wait 6", "show RewardBoxUI",
                 "click btn_oneMore", "wait 7", "click btn_close", "frames 3", "show Right", "quit");
             Assert.Contains("Text_time \"FREE\"", output);
@@ -45,7 +41,7 @@ namespace Game.Tests
         public void FromLevelTwentyTheLetterPaysOnClaimThenWaitsFiveLevelsAndNoThanksAlsoWaitsFive()
         {
             using Player player = new Player();
-            WritePrefs(player, "\"BuildGuide1\": 1, \"BuildGuide6\": 1, \"CurActionLevel\": 20", "\"Coin\": 5", "");
+            player.Save("\"IsGdpr\": 1, \"BuildGuide1\": 1, \"BuildGuide6\": 1, \"CurActionLevel\": 20", "\"Coin\": 5", "");
             string output = player.Run("click btn_Start", "frames 3", "click btn_letter", "wait 2", "click btn_claim", "wait 1", "show RewardLetter", "wait 4", "show Glass",
                 "click btn_main", "frames 3", "click btn_Start", "frames 3", "show GamePlayUI", "quit");
             Assert.Contains("[ad] Letter", output);
@@ -67,7 +63,7 @@ namespace Game.Tests
         public void TheGoldBuffDoublesEachCropShowsTheMowerEffectSurvivesARestartAndThenWaitsItsCountDown()
         {
             using Player player = new Player();
-            WritePrefs(player, "\"BuildGuide1\": 1, \"BuildGuide6\": 1", "", "");
+            player.Save("\"IsGdpr\": 1, \"BuildGuide1\": 1, \"BuildGuide6\": 1", "", "");
             string output = player.Run("click btn_Start", "frames 3", "show Player", "click btn_VideoCut", "frames 2", "click btn_WatchVideo", "frames 5",
                 "show btn_VideoCut", "swipe right", "frames 10", "show CoinAdd", "show Player", "quit");
             Assert.Contains("[ad] Buff", output);
