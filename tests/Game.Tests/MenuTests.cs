@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
+using System.Linq;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -29,6 +29,7 @@ namespace Game.Tests
         public void SoundAndVibrationTurnOffAndStayOffAfterARestart()
         {
             using Player player = new Player();
+            player.Save("\"BuildGuide1\": 1, \"BuildGuide6\": 1");
             string output = player.Run("click btn_Setting", "frames 15", "click btn_Sound", "click btn_MobleShake", "wait 2",
                 "click btn_Setting", "show AudioSource", "show Setting", "quit");
             Assert.Contains("[analytics] Setting SoundOff", output);
@@ -41,7 +42,8 @@ namespace Game.Tests
             Assert.Contains("\"MobelShake\": 0", player.Prefs);
 
             string again = player.Run("click btn_Setting", "frames 15", "show Setting", "click btn_Sound", "click btn_Setting",
-                "show AudioSource", "quit");
+                "show AudioSource", "click btn_Start", "frames 3", "swipe right", "wait 2", "quit");
+            Assert.DoesNotContain("[vibrate]", again);
             Assert.Contains("btn_Sound [home_page_icon_sound_off]", again);
             Assert.Contains("btn_MobleShake [home_page_icon_vibration_off]", again);
             Assert.Contains("[analytics] Setting SoundOn", again);
@@ -81,21 +83,35 @@ namespace Game.Tests
             Assert.DoesNotContain("IsNoAds", player.Prefs);
         }
 
-        /// <summary>
-        /// The paid purchase and the rate prompt cannot be reached from the player's commands (only
-        /// a test may make the store pay; the result screen is elsewhere), so the player runs in
-        /// this process here, with hooks between its commands.
-        /// </summary>
         [Fact]
-        public void InProcess_MusicVolumesPaidNoAdsAndRateUsAtLevel30UntilRated()
+        public void RateUsShowsAfterTheResultOfLevel30UntilRated()
         {
             using Player player = new Player();
-            MethodInfo initRateUs = typeof(LotteryResutlView).GetMethod("InitRateUs", BindingFlags.Instance | BindingFlags.NonPublic);
-            Func<int, Action> result = level => () =>
-            {
-                Singleton.Instance.m_GameDataMgr.m_CurActionLevel = level;
-                initRateUs.Invoke(new LotteryResutlView(), null);
-            };
+            player.Save("\"BuildGuide1\": 1, \"BuildGuide6\": 1, \"CurActionLevel\": 30, \"ActionLevel\": 1");
+            string[] level30 = new[] { "click btn_Start", "frames 3" }.Concat(Player.ClearL01).Append("wait 2").ToArray();
+            string output = player.Run(level30.Concat(new[] { "show RateUsUI", "click mask", "show RateUsUI", "quit" }).ToArray());
+            Assert.Contains("btn_Click [rate_btn_rate] (button)", output);
+            Assert.Contains("error: no active object RateUsUI", output);
+            Assert.DoesNotContain("RateUs", player.Prefs);
+
+            player.Save("\"BuildGuide1\": 1, \"BuildGuide6\": 1, \"CurActionLevel\": 30, \"ActionLevel\": 1");
+            string rated = player.Run(level30.Concat(new[] { "click btn_Click", "show RateUsUI", "quit" }).ToArray());
+            Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.app", rated);
+            Assert.Contains("error: no active object RateUsUI", rated);
+            Assert.Contains("\"RateUs\": 1", player.Prefs);
+
+            string again = player.Run(level30.Concat(new[] { "show RateUsUI", "quit" }).ToArray());
+            Assert.Contains("error: no active object RateUsUI", again);
+        }
+
+        /// <summary>
+        /// Only a test may make the store pay, so the player runs in this process here, with hooks
+        /// between its commands.
+        /// </summary>
+        [Fact]
+        public void InProcess_MusicVolumesAndAPaidNoAdsThatEndsTheAds()
+        {
+            using Player player = new Player();
             Action volumes(float music1, float music2) => () =>
             {
                 Assert.Equal(music1, Singleton.Instance.m_MusicMgr.m_AudioSource.volume);
@@ -106,27 +122,17 @@ namespace Game.Tests
                 "click btn_Setting", "frames 15", volumes(0.35f, 1f), "click btn_Sound", volumes(0f, 0f), "click btn_Sound", volumes(0.35f, 1f),
                 "click btn_NoAds",
                 (Action)(() => StandInStore.PayNextPurchase = true),
-                "click btn_buy", "frames 2", "show",
-                result(29), "show RateUsUI", result(30), "show RateUsUI", "click mask", "show RateUsUI",
-                result(60), "click btn_Click", "show RateUsUI", result(60), "show RateUsUI", "quit",
+                "click btn_buy", "frames 2", "show", "quit",
             });
             Assert.Contains("[ad] hide Banner", output);
             Assert.DoesNotContain("OnPurchaseFailed", output);
             Assert.DoesNotContain("BuyAdUI", output);
             Assert.Contains("\"IsNoAds\": 1", player.Prefs);
-            string[] rateUs = output.Split("show RateUsUI\n");
-            Assert.Equal(6, rateUs.Length);
-            Assert.Contains("error: no active object RateUsUI", rateUs[1]);
-            Assert.Contains("btn_Click [rate_btn_rate] (button)", rateUs[2]);
-            Assert.Contains("error: no active object RateUsUI", rateUs[3]);
-            Assert.DoesNotContain("OpenURL", rateUs[2]);
-            Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.app", rateUs[3]);
-            Assert.Contains("error: no active object RateUsUI", rateUs[4]);
-            Assert.Contains("error: no active object RateUsUI", rateUs[5]);
-            Assert.Contains("\"RateUs\": 1", player.Prefs);
 
-            string again = player.Run("wait 25", "show", "quit");
+            player.Save("\"IsNoAds\": 1, \"BuildGuide1\": 1, \"CurActionLevel\": 4, \"ActionLevel\": 4, \"GameTimes\": 1");
+            string again = player.Run("wait 25", "show", "click btn_Start", "frames 3", "click btn_main", "frames 5", "quit");
             Assert.DoesNotContain("[ad] Banner", again);
+            Assert.DoesNotContain("[ad] GameEnd", again);
             Assert.DoesNotContain("btn_NoAds", again);
             Assert.Contains("btn_Start", again);
         }

@@ -27,6 +27,7 @@ namespace Game.Tests
                 "swipe right", "frames 2", "swipe up", "frames 10", "show CoinAdd", "wait 3", "show Player", "show GamePlayUI", "quit");
             Assert.DoesNotContain("Error", output);
             Assert.Contains("[analytics] PlayAction 1", output);
+            Assert.Contains("[vibrate] 30", output);
             Assert.Contains("lbl_ActionLevel \"LEVEL 1\"", output);
             Assert.Contains("Title_Text \"Swipe", output);
             Assert.Contains("error: no active object GuideUI", output);
@@ -78,8 +79,7 @@ namespace Game.Tests
         public void SkipShowsAfterTwentySecondsAndMainKeepsTheCoinsWithTheGameEndAd()
         {
             using Player p = new Player();
-            File.WriteAllText(Path.Combine(p.DataPath, "PlayerPrefs.json"),
-                "{\"ints\":{\"BuildGuide1\":1,\"CurActionLevel\":4,\"ActionLevel\":4,\"GameTimes\":0},\"floats\":{\"Coin\":7},\"strings\":{}}");
+            p.Save("\"BuildGuide1\":1,\"CurActionLevel\":4,\"ActionLevel\":4,\"GameTimes\":0", "\"Coin\":7");
             string output = p.Run("click btn_Start", "wait 19", "click btn_SkipLevel", "wait 2", "click btn_SkipLevel", "wait 2",
                 "show GamePlayUI", "click btn_main", "frames 5", "show MainUI", "quit");
             Assert.DoesNotContain("Error", output);
