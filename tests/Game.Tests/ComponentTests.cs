@@ -154,14 +154,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SmallAdSitsOnTheMainMenuFromLevelTenAndNoAdRequestGoesOutAtStart()
+        public void SmallAdSitsOnTheMainMenuFromLevelTenAndOnTheResultScreenAndNoAdRequestGoesOutAtStart()
         {
             using Player player = new Player();
             string prefs = Path.Combine(player.DataPath, "PlayerPrefs.json");
-            File.WriteAllText(prefs, "{\"ints\": {\"CurActionLevel\": 9}}");
-            string level9 = player.Run("show SmallAdPos", "quit");
-            Assert.Contains("SmallAdPos", level9);
-            Assert.DoesNotContain("SmallAd [", level9);
+            player.Save("\"CurActionLevel\": 9, \"ActionLevel\": 1, \"BuildGuide1\": 1, \"BuildGuide6\": 1");
+            string[] level9 = player.Run(new[] { "show SmallAdPos", "click btn_Start", "frames 3" }.Concat(Player.ClearL01)
+                .Concat(new[] { "wait 2", "show SmallAdPos", "quit" }).ToArray()).Split("SmallAdPos\n");
+            Assert.Equal(3, level9.Length);
+            Assert.DoesNotContain("SmallAd [", level9[1]);
+            Assert.Contains("  SmallAd [SmallAd]", level9[2]);
 
             File.WriteAllText(prefs, "{\"ints\": {\"CurActionLevel\": 10}}");
             string level10 = player.Run("show SmallAdPos", "show SmallAdMgr", "show btn_Start", "quit");
