@@ -158,7 +158,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => m_Invokes.Add((methodName, Time.time + time, repeatRate));
         public void CancelInvoke() => m_Invokes.Clear();
         public void CancelInvoke(string methodName) => m_Invokes.RemoveAll(i => i.method == methodName);
-        public bool IsInvoking(string methodName) => m_Invokes.Any(i => i.method == methodName);
 
         internal void RunInvokes()
         {
@@ -203,8 +202,6 @@ namespace UnityEngine
                 if (m_Destroyed) return;
             }
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public abstract class YieldInstruction { }

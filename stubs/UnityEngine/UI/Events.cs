@@ -10,7 +10,6 @@ namespace UnityEngine.Events
     {
         protected readonly List<System.Delegate> m_Calls = new List<System.Delegate>();
 
-        public void RemoveAllListeners() { m_Calls.Clear(); }
     }
 
     public class UnityEvent : UnityEventBase
