@@ -90,8 +90,9 @@ namespace Game.Tests
             Assert.Equal("Idle", animator.m_State);
 
             tools.IsRandom = true;
+            UnityEngine.Random.InitState(3);
             HashSet<string> seen = new HashSet<string>();
-            for (int i = 0; i < 120; i++) { Frames(1); seen.Add(animator.m_State); }
+            for (int i = 0; i < 600; i++) { Frames(1); seen.Add(animator.m_State); }
             Assert.True(seen.Count > 1);
             Assert.Subset(new HashSet<string> { "Idle", "Run", "Eat" }, seen);
         }

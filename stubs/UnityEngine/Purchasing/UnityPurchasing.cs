@@ -98,7 +98,7 @@ namespace UnityEngine.Purchasing
     /// PayNextPurchase; a test that sets it makes the next purchase succeed (ProcessPurchase).
     public class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        public static bool PayNextPurchase;
+        internal static bool PayNextPurchase;
         private readonly IStoreListener m_Listener;
         public ProductCollection products { get; }
 
