@@ -62,7 +62,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EveryFifthLevelOffersTheBonusStageWhoseCropsPayFourTimes()
+        public void TheSpinsBuildingPrizeRaisesThatBuildingOneLevelWithItsPopup()
+        {
+            using Player p = new Player { Seed = "1" };
+            Save(p, ",\"BuildGuide1\":1");
+            string output = p.Run(Cmds(new[] { "click btn_Start", "frames 3" }, Player.ClearL01, "click btn_Spin", "wait 9.5", "show Root", "quit"));
+            Assert.Contains("lbl_BuildUpgrade \"Upgraded to Level 1!\"", output);
+            Assert.Contains("spr_Build [Car_1]", output);
+            Assert.Contains("\"BuildTypeCar\": 1", p.Prefs);
+        }
+
+        [Fact]
+        public void EveryFifthLevelOffersTheBonusStageWhoseCropsPayFourTimesOrWhoseCloseGoesOn()
         {
             using Player p = new Player();
             Save(p, ",\"BuildGuide1\":1,\"CurActionLevel\":5,\"ActionLevel\":1");
@@ -73,6 +84,13 @@ namespace Game.Tests
             Assert.Contains("[ad] GoldenMode", output);
             Assert.Contains("lbl_ActionLevel \"bonus\"", output);
             Assert.Contains("Text_glass \"44\"", output);
+
+            using Player closing = new Player();
+            Save(closing, ",\"BuildGuide1\":1,\"CurActionLevel\":5,\"ActionLevel\":1");
+            string closed = closing.Run(Cmds(new[] { "click btn_Start", "frames 3" }, Player.ClearL01,
+                "wait 4", "click btn_TapToContinue", "frames 3", "click btn_close", "wait 4", "click btn_close", "frames 3", "show GamePlayUI", "quit"));
+            Assert.Contains("error: no active Button btn_close", closed);
+            Assert.Contains("lbl_ActionLevel \"LEVEL 6\"", closed);
         }
 
         [Fact]

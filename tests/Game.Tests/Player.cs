@@ -12,6 +12,9 @@ namespace Game.Tests
     {
         public string DataPath { get; } = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>UNITY_RANDOM_SEED of the runs.</summary>
+        public string Seed { get; set; } = "7";
+
         public Player() { Directory.CreateDirectory(DataPath); }
 
         /// <summary>Runs one start of the game with the given command lines; returns its output.</summary>
@@ -26,7 +29,7 @@ namespace Game.Tests
             };
             info.Environment["UNITY_PERSISTENT_DATA_PATH"] = DataPath;
             info.Environment["UNITY_DATA_PATH"] = Path.Combine(DataPath, "Assets");
-            info.Environment["UNITY_RANDOM_SEED"] = "7";
+            info.Environment["UNITY_RANDOM_SEED"] = Seed;
             using Process process = Process.Start(info);
             var stderr = process.StandardError.ReadToEndAsync();
             var stdout = process.StandardOutput.ReadToEndAsync();
