@@ -54,14 +54,17 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>()) Wake(mb);
         }
 
+        /// <summary>OnDisable for go and the children that were active with it; those already inactive had theirs.</summary>
         internal static void Deactivate(GameObject go)
         {
-            foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
             {
                 if (!mb.m_Awake) continue;
                 mb.StopAllCoroutines();
                 if (mb.m_Enabled) Call(mb, "OnDisable");
             }
+            foreach (Transform child in go.transform.m_Children.ToArray())
+                if (child.gameObject.m_ActiveSelf) Deactivate(child.gameObject);
         }
 
         internal static void SetEnabled(MonoBehaviour mb, bool enabled)

@@ -95,7 +95,7 @@ namespace UnityEngine
             {
                 if (transform is RectTransform existing) return existing;
                 RectTransform rt = new RectTransform { m_GameObject = this };
-                rt.CopyFrom(transform);
+                rt.TakePlaceOf(transform);
                 m_Components[0] = rt;
                 beforeAwake?.Invoke(rt);
                 return rt;
@@ -237,17 +237,23 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public override Transform transform => this;
+        /// <summary>Copies the local position, rotation and scale (and a RectTransform's size).</summary>
         internal void CopyFrom(Transform t)
         {
             localPosition = t.localPosition; localRotation = t.localRotation; localScale = t.localScale;
-            if (t.m_Parent != null && t.m_Parent != m_Parent)
-            {
-                int i = t.m_Parent.m_Children.IndexOf(t);
-                m_Parent = t.m_Parent;
-                t.m_Parent.m_Children[i] = this;
-            }
-            foreach (Transform c in t.m_Children.ToArray()) { c.m_Parent = this; if (!m_Children.Contains(c)) m_Children.Add(c); }
             if (t is RectTransform src && this is RectTransform dst) dst.sizeDelta = src.sizeDelta;
+        }
+
+        /// <summary>Replaces t in the hierarchy: its values, its place under its parent, its children.</summary>
+        internal void TakePlaceOf(Transform t)
+        {
+            CopyFrom(t);
+            if (t.m_Parent != null)
+            {
+                m_Parent = t.m_Parent;
+                m_Parent.m_Children[m_Parent.m_Children.IndexOf(t)] = this;
+            }
+            foreach (Transform c in t.m_Children) { c.m_Parent = this; m_Children.Add(c); }
         }
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
